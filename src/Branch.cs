@@ -61,6 +61,11 @@ public class Branch : MonoBehaviour
         DestroyObj();
     }
 
+    void OnMouseDown()
+    {
+        GatherBranch();
+    }
+
     public void GatherBranch()
     {
         TurnOffCollider();

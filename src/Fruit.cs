@@ -33,6 +33,11 @@ public class Fruit : MonoBehaviour
         }
     }
 
+    void OnMouseDown()
+    {
+        GatherFruit();
+    }
+
     public void HelperPickup(Transform parent, Vector3 pickUpPos, int layer)
     {
         pickedUp = true;

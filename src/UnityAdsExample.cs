@@ -10,6 +10,7 @@ public class UnityAdsExample : MonoBehaviour
     }
     public void ShowAd()
     {
+        StartCoroutine(TrySHowAd());
     }
 
     /// <summary>
