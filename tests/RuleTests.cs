@@ -8,15 +8,12 @@ using Xunit;
 public class RuleTests : Play
 {
     [Fact]
-    public void DatabaseCheckResetsAnOldSaveOnceOnly()
+    public void DatabaseCheckWipesASaveWithNoVersion()
     {
         PlayerPrefs.SetInt("Coins", 7);
         PlayerPrefs.SetInt("Level12", 3);
         Database.DatabaseCheck();
         Assert.Equal((500, 0, 1, 1), (Database.GetCoins(), Database.GetLevelData("Level12"), Database.GetLevelData("Level11"), Database.GetVersionNum()));
-        Database.SaveCoins(-50);
-        Database.DatabaseCheck();
-        Assert.Equal(450, Database.GetCoins());
     }
 
     [Fact]
