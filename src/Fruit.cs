@@ -177,9 +177,9 @@ public class Fruit : MonoBehaviour
 
         if (gather)
         {
-            // Reseeds the global generator from seconds since startup, truncated to whole seconds,
-            // so gathers within the same second share a seed.
-            Random.seed = (int)Time.realtimeSinceStartup;
+            // Reseeds the global generator from seconds since startup and this fruit's id, so
+            // gathers within the same second each get their own seed.
+            Random.seed = (int)Time.realtimeSinceStartup + GetInstanceID();
             int rand = Random.Range(0, 100);
             // About a 15% chance that a gathered fruit also awards a coin.
             if(rand < 15)

@@ -132,9 +132,8 @@ public class Helpers : MonoBehaviour
         {
             Left = true;
             GetComponent<SpriteRenderer>().flipX = false;
-            // Compares the distance remaining with the helper's own x rather than with zero, so
-            // the stopping point depends on where the house stands.
-            if (val < transform.position.x)
+            // Moves on while more than one step away from the house.
+            if (val < -moveSpeed / 1.5f)
             {
                 transform.Translate(new Vector3(-moveSpeed / 1.5f, 0, 0));
                 return false;
@@ -145,7 +144,7 @@ public class Helpers : MonoBehaviour
         {
             Left = false;
             GetComponent<SpriteRenderer>().flipX = true;
-            if (val > transform.position.x)
+            if (val > moveSpeed / 1.5f)
             {
                 transform.Translate(new Vector3(moveSpeed / 1.5f, 0, 0));
                 return false;

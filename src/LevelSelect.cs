@@ -147,6 +147,7 @@ public class LevelSelect : MonoBehaviour {
         {
             levelsBtn[i].onClick.RemoveAllListeners();
         }
+        HelperBtn.onClick.RemoveAllListeners();
 
     }
 

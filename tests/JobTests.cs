@@ -126,6 +126,11 @@ public class JobTests : Play
         Do("click HelperBtn", "click HelperBtn");
         Assert.Single(Object.FindObjectsOfType<Robot>());
         Assert.Equal(("0", 0), (Text("HelperText"), Database.GetHelperNumber(1)));
+        // The first fruit it carries is let go at the house.
+        Transform robot = Object.FindObjectsOfType<Robot>()[0].transform;
+        while (robot.childCount < 2) Do("wait 0.02");
+        while (robot.childCount > 1) Do("wait 0.02");
+        Assert.Equal(LevelStats.Instance.HelperHouse.transform.position.x, robot.position.x, 0.1f);
         Do("wait 20");
         Assert.NotEqual("0", Text("ScoreText"));
         Assert.Equal(20, int.Parse(Text("ScoreText")) + int.Parse(Text("DropText")));
