@@ -124,10 +124,9 @@ public class JobTests : Play
         Assert.True(Shown("RobotSucker"));
         PlayerPrefs.SetInt("RobotHelpers", 1);
         Do("click HelperBtn", "click HelperBtn");
-        Assert.Single(Object.FindObjectsOfType<Robot>());
+        Transform robot = Assert.Single(Object.FindObjectsOfType<Robot>()).transform;
         Assert.Equal(("0", 0), (Text("HelperText"), Database.GetHelperNumber(1)));
         // The first fruit it carries is let go at the house.
-        Transform robot = Object.FindObjectsOfType<Robot>()[0].transform;
         while (robot.childCount < 2) Do("wait 0.02");
         while (robot.childCount > 1) Do("wait 0.02");
         Assert.Equal(LevelStats.Instance.HelperHouse.transform.position.x, robot.position.x, 0.1f);
