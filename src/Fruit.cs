@@ -173,7 +173,7 @@ public class Fruit : MonoBehaviour
     {
         // Set first so the Rotate and Net loops end on their next pass.
         destroyed = true;
-        GameObject e = (GameObject)Instantiate(effect, transform.position + (Vector3.forward * -2), Quaternion.identity);
+        GameObject e = Instantiate(effect, transform.position + (Vector3.forward * -2), Quaternion.identity);
 
         if (gather)
         {
@@ -200,7 +200,7 @@ public class Fruit : MonoBehaviour
 
     IEnumerator GetCoin()
     {
-        GameObject obj = (GameObject)Instantiate(Plus1, transform.position, Quaternion.identity);
+        GameObject obj = Instantiate(Plus1, transform.position, Quaternion.identity);
 
         int j = 0;
         while (j < 20)

@@ -153,7 +153,7 @@ public class LevelStats : MonoBehaviour
 
         // A scaled wait, so it counts only once timeScale is back to 1.
         yield return new WaitForSeconds(1f);
-        GameObject temp = (GameObject)Instantiate(Spawn);
+        GameObject temp = Instantiate(Spawn);
         temp.transform.parent = SpawnParent;
         temp.transform.localScale = new Vector3(1,1,1);
         temp.transform.localPosition = new Vector3(0, 0, 0);
@@ -177,7 +177,7 @@ public class LevelStats : MonoBehaviour
     /// </summary>
     void BranchSpawner()
     {
-        GameObject temp = (GameObject)Instantiate(Spawn);
+        GameObject temp = Instantiate(Spawn);
         temp.transform.parent = SpawnParent;
         temp.transform.localScale = new Vector3(1, 1, 1);
         temp.transform.localPosition = new Vector3(0, 0, 0);

@@ -26,7 +26,7 @@ public class Spawn : MonoBehaviour
         for (int i = 0; i < limit && !GameManager.Instance.TimeUP; i++)
         {
             int index = type == FruitType.Mixed ? Random.Range(0, 4) : (int)type;
-            GameObject temp = (GameObject)Instantiate(fruits[index], new Vector3(Random.Range(leftCorner.x, houseX), fallTop), Quaternion.identity);
+            GameObject temp = Instantiate(fruits[index], new Vector3(Random.Range(leftCorner.x, houseX), fallTop), Quaternion.identity);
             Fruit fruit = temp.GetComponent<Fruit>();
             fruit.Speed = speed;
             fruit.TypeOfFruit = (FruitType)index;
@@ -46,7 +46,7 @@ public class Spawn : MonoBehaviour
         yield return new WaitForSeconds(delay);
         while (!GameManager.Instance.BranchStop && !GameManager.Instance.TimeUP)
         {
-            GameObject temp = (GameObject)Instantiate(branch, new Vector3(Random.Range(leftCornerX, houseX), transform.position.y), Quaternion.identity);
+            GameObject temp = Instantiate(branch, new Vector3(Random.Range(leftCornerX, houseX), transform.position.y), Quaternion.identity);
             temp.GetComponent<Branch>().Speed = speed;
             yield return new WaitForSeconds(delay);
         }
