@@ -25,7 +25,8 @@ public class Spawn : MonoBehaviour
     {
         for (int i = 0; i < limit && !GameManager.Instance.TimeUP; i++)
         {
-            int index = type == FruitType.Mixed ? Random.Range(0, 4) : (int)type;
+            // A mixed level picks any of the kinds listed before Mixed.
+            int index = type == FruitType.Mixed ? Random.Range(0, (int)FruitType.Mixed) : (int)type;
             GameObject temp = Instantiate(fruits[index], new Vector3(Random.Range(leftCorner.x, houseX), fallTop), Quaternion.identity);
             Fruit fruit = temp.GetComponent<Fruit>();
             fruit.Speed = speed;
