@@ -1,4 +1,4 @@
-// The rules that the jobs rest on, at their edges.
+// The rules that the game rests on, at their edges.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;

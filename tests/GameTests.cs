@@ -1,11 +1,11 @@
-// One test a job of ../shared/JOBS.md, played through the example's scenes.
+// One test a feature of the game, played through the example's scenes.
 using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class JobTests : Play
+public class GameTests : Play
 {
     [Fact]
     public void SplashLoadsTheMenuAfterThreeSeconds()
